@@ -285,7 +285,7 @@ public class CrawlMove : Move
                 }
             }
 
-            if (nextToVent == false)
+            if (nextToVent == false && !InVent)
             {
                 collider.enabled = true;
                 rb.gravityScale = 1;
