@@ -11,7 +11,7 @@ public class CrawlMove : Move
 {
     private readonly Vector2 crouchCollider = new Vector2(1.75f, 0.65f);
 
-    private const float DELAY_CHROUCH_UPDATE = 2f;
+    private const float DELAY_CROUCH_UPDATE = 2f;
 
     private Vector2 startColliderDimensions;
 
@@ -152,10 +152,10 @@ public class CrawlMove : Move
         {
             spriteRenderer.enabled = true;
 
-            bool horizontalTileRight = false;
-            bool ventRLTileLeft = false;
+            bool horizontalTileNearby = false;
+            bool entranceTileNearby = false;
 
-            // Any Entrance tile in the 3x3 area ends the scan and leaves horizontalTileRight
+            // Any Entrance tile in the 3x3 area ends the scan and leaves horizontalTileNearby
             // false. Otherwise a VentilationHorizontalLR tile anywhere nearby counts.
             for (int x = -1; x < 2; x++)
             {
@@ -165,8 +165,8 @@ public class CrawlMove : Move
                     if (tilesName != null && tilesName.Contains("Entrance"))
                     {
                         nextToVent = false;
-                        horizontalTileRight = false;
-                        ventRLTileLeft = true;
+                        horizontalTileNearby = false;
+                        entranceTileNearby = true;
                         break;
                     }
                     else
@@ -175,19 +175,19 @@ public class CrawlMove : Move
                         {
                             if (tilesName.Equals("VentilationHorizontalLR"))
                             {
-                                horizontalTileRight = true;
+                                horizontalTileNearby = true;
                             }
                         }
                     }
                 }
-                if (ventRLTileLeft)
+                if (entranceTileNearby)
                 {
                     break;
                 }
             }
 
             // Only this value of nextToVent is used below.
-            nextToVent = horizontalTileRight;
+            nextToVent = horizontalTileNearby;
 
             // Order 1 matches the in-vent order set by the InVent setter, so the player draws at
             // vent depth before entering.

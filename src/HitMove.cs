@@ -10,7 +10,7 @@ public class HitMove : Move
     private Tilemap ventilationMap;
     public override void SetUp()
     {
-        ventilationMap = Object.FindObjectsOfType<Tilemap>().First(go => go.gameObject.layer == LayerMask.NameToLayer("Ventilation"));
+        ventilationMap = Object.FindObjectsOfType<Tilemap>().First(tm => tm.gameObject.layer == LayerMask.NameToLayer("Ventilation"));
     }
 
     public override void Execute()

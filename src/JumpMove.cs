@@ -3,7 +3,7 @@ using UnityEngine;
 public class JumpMove : Move
 {
     private const float jumpForce = 400f;
-    private float jumpCooldown = 0.5f; // Cooldown/Dalay to prevent spamming jumps
+    private float jumpCooldown = 0.5f; // Cooldown/Delay to prevent spamming jumps
     private float jumpTimer;
 
     public override void SetUp()
