@@ -125,7 +125,7 @@ public class CrawlMove : Move
                     }
                     else if (h < 0 && tilenameInVent.Contains("L"))
                     {
-                        if (ventilationMap.GetTile<Tile>(new Vector3Int(playerCellPosition.x + -1, playerCellPosition.y, playerCellPosition.z)) != null)
+                        if (ventilationMap.GetTile<Tile>(new Vector3Int(playerCellPosition.x - 1, playerCellPosition.y, playerCellPosition.z)) != null)
                         {
                             if (ventilationMap.GetTile<Tile>(new Vector3Int(playerCellPosition.x - 1, playerCellPosition.y, playerCellPosition.z)).name.Contains("Entrance") == false)
                             {

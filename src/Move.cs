@@ -80,7 +80,7 @@ public abstract class Move
         contactFilter2D.SetLayerMask(myLayerMask);
         contactFilter2D.useLayerMask = true;
 
-        var results = new System.Collections.Generic.List<RaycastHit2D>();
+        var results = new List<RaycastHit2D>();
         collider.Cast(Vector2.down, contactFilter2D, results, 0.05f);
         return results.Count > 0;
     }
